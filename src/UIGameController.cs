@@ -1880,13 +1880,13 @@ public class UIGameController : MonoBehaviour
         }
         else
         {
-            // The wool path checks the balance first, then completes the item with id 12 + option,
-            // giving 13 to 16 for slots 1 to 4. Wool is deducted only on success, and a short
+            // The wool path checks the balance first, then completes the item with id 11 + option,
+            // giving 12 to 15 for slots 1 to 4. Wool is deducted only on success, and a short
             // balance opens the wool store.
             int price = DataManager.Instance.inGameBulletPriceAlter[m_buyOption - 1];
             if (DataManager.Instance.myWool.Value - price >= 0)
             {
-                NativeExtention.Instance.CompleteInAppPurchase("" + (12 + m_buyOption));
+                NativeExtention.Instance.CompleteInAppPurchase("" + (11 + m_buyOption));
                 DataManager.Instance.myWool.Value -= price;
             }
             else
@@ -1911,8 +1911,8 @@ public class UIGameController : MonoBehaviour
             int price = DataManager.Instance.foxPriceAlter;
             if (DataManager.Instance.myWool.Value - price >= 0)
             {
-                // Id 18 completes the fox purchase on the wool path, paid the same way as bullets.
-                NativeExtention.Instance.CompleteInAppPurchase("" + 18);
+                // Id 17 completes the fox purchase on the wool path, paid the same way as bullets.
+                NativeExtention.Instance.CompleteInAppPurchase("" + 17);
                 DataManager.Instance.myWool.Value -= price;
             }
             else

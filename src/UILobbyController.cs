@@ -1103,7 +1103,7 @@ public class UILobbyController : MonoBehaviour
 				
 				if(currentGift==0)
 				{
-					NativeExtention.Instance.CompleteInAppPurchase(""+31);
+					NativeExtention.Instance.CompleteInAppPurchase(""+32);
 				}
 				else if(currentGift==1)
 				{
@@ -1119,7 +1119,7 @@ public class UILobbyController : MonoBehaviour
 				}
 				else if(currentGift==4)
 				{
-					NativeExtention.Instance.CompleteInAppPurchase(""+32);
+					NativeExtention.Instance.CompleteInAppPurchase(""+33);
 				}
 				
 			}else{//not enough

@@ -1,0 +1,80 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+// The engine stand-in is one static world, so test classes never run side by side.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Each test starts from an empty world and, unless it says otherwise, the example's scene loaded
+/// on a fresh profile, the store unpaid and the carrier money system.
+/// </summary>
+public abstract class SceneTest : IDisposable
+{
+	protected SceneTest(bool load = true)
+	{
+		Engine.Reset();
+		CmBillingAndroid.Instance.answerPaid = false;
+		GameManager.moneySystem = 0;
+		if (load)
+		{
+			GameScene.Load();
+		}
+	}
+
+	public virtual void Dispose()
+	{
+		GameManager.moneySystem = 0;
+		CmBillingAndroid.Instance.answerPaid = false;
+	}
+
+	/// <summary>A tap as the host's send delivers it.</summary>
+	protected static void Tap(string target, string method, string argument = null)
+	{
+		GameObject go = Find(target);
+		if (argument == null)
+		{
+			go.SendMessage(method);
+		}
+		else
+		{
+			go.SendMessage(method, Find(argument));
+		}
+	}
+
+	protected static GameObject Find(string path)
+	{
+		GameObject go = GameObject.Find(path);
+		Assert.True(go != null, "no active object " + path);
+		return go;
+	}
+
+	protected static void Frames(int n)
+	{
+		for (int i = 0; i < n; i++)
+		{
+			Engine.Frame();
+		}
+	}
+
+	/// <summary>What the code prints while <paramref name="action"/> runs.</summary>
+	protected static string Output(Action action)
+	{
+		TextWriter old = Console.Out;
+		StringWriter text = new StringWriter();
+		Console.SetOut(text);
+		try
+		{
+			action();
+		}
+		finally
+		{
+			Console.SetOut(old);
+		}
+		return text.ToString();
+	}
+
+	protected static DataManager Data { get { return DataManager.Instance; } }
+	protected static GameManager Game { get { return GameManager.Instance; } }
+}

@@ -1900,6 +1900,7 @@ public class UIGameController : MonoBehaviour
     {
         // buyPanelOn stays set so pausing is blocked until the store flow calls Resume.
         buyPanelOn = true;
+        bShowBuyPanel = false;
         if (GameManager.moneySystem == 0)
         {
             NGUITools.SetActive(m_buyFoxPanel, false);
@@ -2030,6 +2031,7 @@ public class UIGameController : MonoBehaviour
     {
         Resume();
         NGUITools.SetActive(m_buyFoxPanel, false);
+        bShowBuyPanel = false;
     }
 
     public void startFinalWolf()

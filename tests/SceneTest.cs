@@ -29,6 +29,22 @@ public abstract class SceneTest : IDisposable
 		CmBillingAndroid.Instance.answerPaid = false;
 	}
 
+	/// <summary>
+	/// Quits and starts the game again on the same saved data, through the prefs file the host
+	/// keeps between runs.
+	/// </summary>
+	protected static void Relaunch()
+	{
+		string file = Path.Combine(Path.GetTempPath(), "relaunch-" + Guid.NewGuid().ToString("N") + ".prefs");
+		Engine.PrefsFile = file;
+		PlayerPrefs.Save();
+		Engine.Reset();
+		Engine.PrefsFile = file;
+		Engine.PrefsFile = null;
+		File.Delete(file);
+		GameScene.Load();
+	}
+
 	/// <summary>A tap as the host's send delivers it.</summary>
 	protected static void Tap(string target, string method, string argument = null)
 	{
@@ -41,6 +57,13 @@ public abstract class SceneTest : IDisposable
 		{
 			go.SendMessage(method, Find(argument));
 		}
+	}
+
+	/// <summary>An endless run started from the lobby and its first frame run.</summary>
+	protected static void StartRun()
+	{
+		Tap("UI Controller", "StartToOldGameMode");
+		Frames(1);
 	}
 
 	protected static GameObject Find(string path)

@@ -4,13 +4,11 @@ using UnityEngine;
 public class UITweener : MonoBehaviour
 {
 	public int playCount;
-	public bool forward;
 	public int resetCount;
 
 	public void Play(bool forward)
 	{
 		playCount++;
-		this.forward = forward;
 	}
 
 	public void Reset()

@@ -14,14 +14,4 @@ public class UIEventListener : MonoBehaviour
 			onClick(gameObject);
 		}
 	}
-
-	public static UIEventListener Get(GameObject go)
-	{
-		UIEventListener listener = go.GetComponent<UIEventListener>();
-		if (listener == null)
-		{
-			listener = go.AddComponent<UIEventListener>();
-		}
-		return listener;
-	}
 }

@@ -86,7 +86,6 @@ namespace UnityEngine
 			}
 		}
 
-		public int childCount => children.Count;
 		public Transform GetChild(int index) => children[index];
 
 		// A child's name, or a path "a/b" of names through direct children.

@@ -59,25 +59,10 @@ namespace UnityEngine
 
 	public static class Random
 	{
-		static int lastSeed = Environment.TickCount;
-		static System.Random random = new System.Random(lastSeed);
-
-		// Setting it starts the sequence again from that seed.
-		public static int seed
-		{
-			get => lastSeed;
-			set
-			{
-				lastSeed = value;
-				random = new System.Random(value);
-			}
-		}
+		static System.Random random = new System.Random();
 
 		// The upper bound is excluded.
 		public static int Range(int min, int max) => random.Next(min, max);
-
-		// Both bounds are included.
-		public static float Range(float min, float max) => min + (max - min) * random.Next(0x1000001) / 0x1000000;
 	}
 
 	public static class Debug

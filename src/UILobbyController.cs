@@ -1181,9 +1181,9 @@ public class UILobbyController : MonoBehaviour
 	
 	public void displayAchievements()
 	{
-		// Only the first 12 entries are filled. The achivements array must hold at least 12
-		// objects, and m_achIcons at least 12 names.
-		for(int i=0; i<12; i++)
+		// All 19 entries are filled. The achivements array must hold 19 objects, and m_achIcons
+		// 19 names.
+		for(int i=0; i<19; i++)
 		{
 			achivements[i].transform.FindChild("LabelTitle").GetComponent<UILabel>().text=Localization.instance.Get("ACH"+(i+1)+"T");
 			achivements[i].transform.FindChild("LabelDescription").GetComponent<UILabel>().text=Localization.instance.Get("ACH"+(i+1)+"D");

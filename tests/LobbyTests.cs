@@ -268,6 +268,17 @@ public class LobbyTests : SceneTest
 	}
 
 	[Fact]
+	public void TheLaterAchievementsShowTheirStatusToo()
+	{
+		UIShopController.Instance.buyAnnieDone();
+		Tap(L, "showAchievementPanel");
+		Assert.Equal("安妮来了", Text("Panel Achievement/Ach16/LabelTitle"));
+		Assert.Equal("Character2", Lobby("Panel Achievement/Ach16/icon").GetComponent<UISlicedSprite>().spriteName);
+		Assert.True(Lobby("Panel Achievement/Ach16/Status").activeSelf);
+		Assert.False(Lobby("Panel Achievement/Ach19/Status").activeSelf);
+	}
+
+	[Fact]
 	public void EveryAchievementPaysOnlyOnce()
 	{
 		PropertyInfo[] states = typeof(DataManager).GetProperties().Where(p => p.Name.StartsWith("Achievement")).ToArray();

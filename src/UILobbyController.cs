@@ -223,8 +223,7 @@ public class UILobbyController : MonoBehaviour
 		}else
 		{
 			// The streak goes on only if the last launch was exactly yesterday. A launch later on
-			// the same day falls into the reset branch but sets day 1 again, and lastRewardDay
-			// still blocks a second claim.
+			// the same day keeps the day, and lastRewardDay still blocks a second claim.
 			String yesterday=System.DateTime.Today.AddDays(-1).ToString("dd-MM-yyyy");
 			String lastDay=DataManager.Instance.lastLaunchDay;
 			if(yesterday.Equals(lastDay, StringComparison.OrdinalIgnoreCase))
@@ -254,10 +253,12 @@ public class UILobbyController : MonoBehaviour
 				
 			}else
 			{
-				// A gap of more than one day, or a second launch on the same day, resets the
-				// streak to day 1.
-				DataManager.Instance.launchedDays=1;
+				// A gap of more than one day resets the streak to day 1.
 				String dateString=System.DateTime.Today.ToString("dd-MM-yyyy");
+				if(!(dateString.Equals(lastDay, StringComparison.OrdinalIgnoreCase)))
+				{
+					DataManager.Instance.launchedDays=1;
+				}
 				DataManager.Instance.lastLaunchDay=dateString;
 				
 				if(!(dateString.Equals(DataManager.Instance.lastRewardDay, StringComparison.OrdinalIgnoreCase)))
@@ -340,9 +341,8 @@ public class UILobbyController : MonoBehaviour
 	// Update is called once per frame
 	void Update ()
 	{
-		// Update hides the gift button once gifts 1 to 3 are owned. FixedUpdate hides it only when
-		// all five are owned.
-		if(DataManager.Instance.hasGotGift1&&DataManager.Instance.hasGotGift2&&DataManager.Instance.hasGotGift3)
+		// The gift button is hidden once all five gifts are owned, as in FixedUpdate.
+		if(DataManager.Instance.hasGotGift0&&DataManager.Instance.hasGotGift1&&DataManager.Instance.hasGotGift2&&DataManager.Instance.hasGotGift3&&DataManager.Instance.hasGotGift4)
 		{
 			NGUITools.SetActive(m_giftButton, false);
 			NGUITools.SetActive(m_giftButton.transform.FindChild("holo").gameObject, false);
@@ -382,13 +382,11 @@ public class UILobbyController : MonoBehaviour
 			}
 		}
 		
-		// When all gifts are owned, the early return also skips the low-money label timer below.
 		if(DataManager.Instance.hasGotGift0&&DataManager.Instance.hasGotGift1&&DataManager.Instance.hasGotGift2&&DataManager.Instance.hasGotGift3&&DataManager.Instance.hasGotGift4)
 		{
 			NGUITools.SetActive(m_giftButton, false);
 			NGUITools.SetActive(m_giftButton.transform.FindChild("holo").gameObject, false);
 			giftAnimCount=0;
-			return;
 		}else
 		{
 			giftAnimCount++;
@@ -1189,8 +1187,9 @@ public class UILobbyController : MonoBehaviour
 			achivements[i].transform.FindChild("LabelDescription").GetComponent<UILabel>().text=Localization.instance.Get("ACH"+(i+1)+"D");
 			achivements[i].transform.FindChild("icon").GetComponent<UISlicedSprite>().spriteName=DataManager.Instance.m_achIcons[i];
 			
-			// Status shows only for value 1, meaning the payout can be collected. For 0 it is
-			// hidden, and for 2, set once the coins are paid, it is left as it was.
+			// Status shows only for value 1, meaning the payout can be collected. For 0, and for 2
+			// once the coins are paid, it is hidden.
+			NGUITools.SetActive(achivements[i].transform.FindChild("Status").gameObject,false);
 			if(i==0)
 			{
 				if(DataManager.Instance.AchievementRescueSingle50==0)

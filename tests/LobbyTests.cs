@@ -91,6 +91,9 @@ public class LobbyTests : SceneTest
 		Assert.Equal(5, Data.launchedDays);
 		Assert.False(Lobby("Panel Daily").activeSelf);
 		Assert.True(Lobby("Lobby Buttons").activeSelf);
+		Relaunch();
+		Assert.Equal(5, Data.launchedDays);
+		Assert.False(Lobby("Panel Daily").activeSelf);
 	}
 
 	[Fact]
@@ -261,6 +264,7 @@ public class LobbyTests : SceneTest
 		Tap(L, "GetAch1");
 		Assert.Equal(500, Data.myMoney.Value);
 		Assert.Equal(2, Data.AchievementRescueSingle50);
+		Assert.False(Lobby("Panel Achievement/Ach1/Status").activeSelf);
 		Tap(L, "CloseAchievement");
 		Assert.True(Lobby("Mini Slot").activeSelf);
 		Assert.True(Lobby("Lobby Buttons/Option Button").GetComponent<UIButton>().isEnabled);
@@ -321,6 +325,7 @@ public class LobbyTests : SceneTest
 		Assert.True(Lobby("Panel InApp/LackLabel").activeSelf);
 		Frames(1);
 		Assert.False(Lobby("Panel InApp/LackLabel").activeSelf);
+		Data.hasGotGift0 = Data.hasGotGift1 = Data.hasGotGift2 = Data.hasGotGift3 = Data.hasGotGift4 = true;
 		Tap(L, "lackWool");
 		Assert.True(Lobby("Panel InApp/Wool List").activeSelf);
 		Assert.Equal("缺少羊毛, 请获取", Text("Panel InApp/LackLabel"));
@@ -358,7 +363,10 @@ public class LobbyTests : SceneTest
 			Assert.Equal(glow[i], Sprite("Lobby Buttons/Gift Button/holo"));
 			Frames(5);
 		}
-		Data.hasGotGift0 = Data.hasGotGift1 = Data.hasGotGift2 = Data.hasGotGift3 = Data.hasGotGift4 = true;
+		Data.hasGotGift1 = Data.hasGotGift2 = Data.hasGotGift3 = true;
+		Frames(1);
+		Assert.True(Lobby("Lobby Buttons/Gift Button").activeSelf);
+		Data.hasGotGift0 = Data.hasGotGift4 = true;
 		Frames(1);
 		Assert.False(Lobby("Lobby Buttons/Gift Button").activeSelf);
 	}

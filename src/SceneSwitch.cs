@@ -482,7 +482,7 @@ public class SceneSwitch : MonoBehaviour {
 	{
 		TextureClicked = true;
 		StartStage();
-		// Hides the enter button so the chapter picture cannot start the stage twice.
-		go.SetActive(false);
+		// Hides the chapter picture with its enter button, so the stage cannot start twice.
+		m_ChapterTexture.SetActive(false);
 	}
 }

@@ -1516,14 +1516,7 @@ public class UIGameController : MonoBehaviour
                 m_prevSelectSlot.GetComponent<UICheckbox>().isChecked = true;
 
                 m_slot3.transform.localScale = new Vector3(1f, 1f, 1f);
-                if (m_prevSelectSlot == m_stone)
-                {
-                    m_stone.transform.localScale = new Vector3(1.2f, 1.2f, 1f);
-                }
-                else if (m_prevSelectSlot == m_slot1)
-                {
-                    m_slot1.transform.localScale = new Vector3(1.2f, 1.2f, 1f);
-                }
+                m_prevSelectSlot.transform.localScale = new Vector3(1.2f, 1.2f, 1f);
             }
             else
             {
@@ -1614,6 +1607,9 @@ public class UIGameController : MonoBehaviour
         m_stone.transform.localScale = new Vector3(1.2f, 1.2f, 1f);
         m_slot1.transform.localScale = new Vector3(1f, 1f, 1f);
         m_slot2.transform.localScale = new Vector3(1f, 1f, 1f);
+        m_slot3.transform.localScale = new Vector3(1f, 1f, 1f);
+        m_slot4.transform.localScale = new Vector3(1f, 1f, 1f);
+        m_prevSelectSlot = m_stone;
 
         // With no stones left, the refill prompt opens. With stones and clip level 0, selecting
         // the stone starts a reload.
@@ -1933,6 +1929,7 @@ public class UIGameController : MonoBehaviour
         }
 
         bShowBuyPanel = true;
+        buyPanelOn = true;
 
         // Time is stopped, but the game state becomes PAUSE only on the special-offer branch.
         Time.timeScale = 0;

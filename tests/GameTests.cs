@@ -188,6 +188,7 @@ public class GameTests : SceneTest
 	public void SlotTapsSwitchTheWeaponOrOpenTheBuyPanel()
 	{
 		// Job 18: weapon slots
+		Data.SetUnlockSkills(3, 1);
 		StartRun();
 		Tap(Hud, "Slot2Select");
 		Assert.Equal(Option.PIERCE, Game.currBulletOption);
@@ -198,6 +199,13 @@ public class GameTests : SceneTest
 		Assert.Equal(1.2f, Scale("Stone"));
 		Tap(Hud, "Slot3Select");
 		Assert.True(Game.bDogSpecial);
+		Tap(Hud, "Slot4Select");
+		Tap(Hud, "Slot3Select");
+		Assert.Equal(1.2f, Scale("Slot4"));
+		Tap(Hud, "StoneSelect");
+		Assert.Equal(1f, Scale("Slot4"));
+		Tap(Hud, "Slot3Select");
+		Assert.Equal(1.2f, Scale("Stone"));
 
 		Game.bulletCounts[2] = 0;
 		Tap(Hud, "Slot2Select");

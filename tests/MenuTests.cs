@@ -164,8 +164,11 @@ public class MenuTests : SceneTest
 		Assert.Null(GameObject.Find("UI Game"));
 		Tap("Chapter Texture/Enter Button", "OnClick");
 		Find("UI Game");
-		Assert.False(Menu("Chapter Texture/Enter Button").activeSelf);
+		Assert.False(Menu("Chapter Texture").activeSelf);
 		Assert.Equal(slingshots - 1, Data.m_numSlingshot.Value);
 		Assert.Equal(1, Game.currentStage);
+		Tap("UI Game Controller", "BackMain");
+		Tap(M, "StartStage");
+		Find("Chapter Texture/Enter Button");
 	}
 }

@@ -35,6 +35,14 @@ public class PurchaseTests : SceneTest
 		Assert.False(Shown("Buy Panel"));
 		Assert.Equal(0, Game.bulletCounts[2]);
 		AssertResumed();
+		Game.bulletCounts[0] = 0;
+		Tap(Hud, "StoneSelect");
+		Tap(Hud, "PauseOn");
+		Tap(Hud, "BackMain");
+		Find(Hud + "/Buy Special Panel");
+		Assert.Null(GameObject.Find("UI Game/Panel Pause"));
+		Tap(Hud, "leaveGameBuySpecial");
+		AssertResumed();
 	}
 
 	[Fact]

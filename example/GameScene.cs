@@ -199,7 +199,8 @@ public static class GameScene
 		Table(ui.AddComponent<UIController>(), ui,
 			"m_loadingPanel:Loading:",
 			"m_loadingBar:Loading/Progress Bar:UISlider",
-			"m_helpPanel:Help:off");
+			"m_helpPanel:Help:UIEventListener off",
+			"m_helpListener:Help:");
 		UIController controller = ui.GetComponent<UIController>();
 		Wire(controller, "m_lobbyRoot", root);
 		Wire(controller, "m_gameRoot", gameRoot);

@@ -40,6 +40,7 @@ public class UIController : MonoBehaviour
 	public GameObject m_loadingPanel;
 	public UISlider m_loadingBar;
 	public GameObject m_helpPanel;
+	public UIEventListener m_helpListener;
 	public GameObject m_stagePanel;
 
 	public int m_prevBestScore;
@@ -59,7 +60,13 @@ public class UIController : MonoBehaviour
 
 	void Start()
 	{
+		m_helpListener.onClick = OnHelpClick;
 		SwitchScene(EUIScene.Lobby);
+	}
+
+	void OnHelpClick(GameObject go)
+	{
+		NGUITools.SetActive(m_helpPanel, false);
 	}
 
 	public static void SwitchScene(EUIScene _scene)
@@ -74,14 +81,16 @@ public class UIController : MonoBehaviour
 		{
 			ui.m_lobbyController.SetActivity(false);
 			ui.m_gameController.SetActivity(true);
+			ui.CreateLoadingPanel(true);
 			ui.m_gameController.SceneLoad();
 		}
 		else
 		{
 			// A story run hides the lobby panel and the mode buttons under the root; the lobby shows
-			// them again.
+			// them again, and a game-over panel left up goes.
 			NGUITools.SetActive(ui.m_lobbyController.gameObject, true);
 			NGUITools.SetActive(ui.m_lobbyRoot.transform.FindChild("Buttons").gameObject, true);
+			NGUITools.SetActive(UIGameOverController.Instance.m_panel, false);
 			ui.m_gameController.SetActivity(false);
 			ui.m_lobbyController.SetActivity(true);
 			ui.m_lobbyController.SceneLoad();

@@ -301,6 +301,9 @@ public class GameTests : SceneTest
 		Assert.False(Shown(Hud + "/Revange Panel"));
 		Assert.Equal(State.GAMEOVER, Game.currState);
 		Find("UI Game Over/Panel");
+		Tap(Hud, "BackMain");
+		Find("UI Controller/UI Lobby Controller");
+		Assert.False(Shown("UI Game Over/Panel"));
 	}
 
 	[Fact]
@@ -330,12 +333,14 @@ public class GameTests : SceneTest
 		Assert.False(Shown("UI/Loading"));
 		Assert.Equal(1f, Bar);
 		StartRun();
+		Find("UI/Loading");
 		Assert.InRange(Bar, 0.01f, 0.1f);
 		Assert.False(Shown("UI/Help"));
 		Frames(60);
 		Assert.Equal(1f, Bar);
 		Assert.False(Shown("UI/Loading"));
-		Find("UI/Help");
+		Tap("UI/Help", "OnClick");
+		Assert.False(Shown("UI/Help"));
 	}
 
 	[Fact]

@@ -1600,7 +1600,8 @@ public class UILobbyController : MonoBehaviour
 	
 	public void CloseAchievement()
 	{
-		// This undoes the button and mini-slot changes made by showAchievementPanel.
+		// This hides the panel and undoes the button and mini-slot changes made by showAchievementPanel.
+		NGUITools.SetActive(m_achievementPanel, false);
 		NGUITools.SetActive(m_minislotPanel.gameObject, true);
 		m_Option.isEnabled = true;
 		m_Info.isEnabled = true;

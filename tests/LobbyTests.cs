@@ -266,6 +266,7 @@ public class LobbyTests : SceneTest
 		Assert.Equal(2, Data.AchievementRescueSingle50);
 		Assert.False(Lobby("Panel Achievement/Ach1/Status").activeSelf);
 		Tap(L, "CloseAchievement");
+		Assert.False(Lobby("Panel Achievement").activeSelf);
 		Assert.True(Lobby("Mini Slot").activeSelf);
 		Assert.True(Lobby("Lobby Buttons/Option Button").GetComponent<UIButton>().isEnabled);
 		Assert.True(Lobby("Lobby Buttons/Buy Coin Button").GetComponent<UIButton>().isEnabled);

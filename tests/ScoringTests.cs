@@ -4,12 +4,6 @@ using Xunit;
 
 public class ScoringTests : SceneTest
 {
-	static void StartRun()
-	{
-		Tap("UI Controller", "StartToOldGameMode");
-		Frames(1);
-	}
-
 	static string Text(string path)
 	{
 		return Find(path).GetComponent<UILabel>().text;

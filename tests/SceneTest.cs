@@ -7,26 +7,17 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>
-/// Each test starts from an empty world and, unless it says otherwise, the example's scene loaded
-/// on a fresh profile, the store unpaid and the carrier money system.
+/// Each test starts from an empty world and the example's scene loaded on a fresh profile, the
+/// store unpaid and the carrier money system.
 /// </summary>
-public abstract class SceneTest : IDisposable
+public abstract class SceneTest
 {
-	protected SceneTest(bool load = true)
+	protected SceneTest()
 	{
 		Engine.Reset();
 		CmBillingAndroid.Instance.answerPaid = false;
 		GameManager.moneySystem = 0;
-		if (load)
-		{
-			GameScene.Load();
-		}
-	}
-
-	public virtual void Dispose()
-	{
-		GameManager.moneySystem = 0;
-		CmBillingAndroid.Instance.answerPaid = false;
+		GameScene.Load();
 	}
 
 	/// <summary>

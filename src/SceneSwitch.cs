@@ -196,7 +196,10 @@ public class SceneSwitch : MonoBehaviour {
 				UIShopController.Instance.CalculateFreeBooster();
 				// DataManager.Instance.Fence indexes Fences, so it must stay within 0..3.
 				Fences[DataManager.Instance.Fence].SetActive(true);
+				// LobbyToChar reactivates the lobby panel and the buttons, so they are hidden again.
 				LobbyToChar();
+				transform.FindChild( "UI Lobby Controller" ).gameObject.SetActive( false );
+				transform.FindChild( "Buttons" ).gameObject.SetActive( false );
 				TextureClicked = false;
 			}
 		}
@@ -420,6 +423,8 @@ public class SceneSwitch : MonoBehaviour {
 	/// </summary>
 	public void SetScene(int SceneIndex)
 	{
+			// The firefly effect of the scene before goes out once another scene's takes its place.
+			GameObject prevFireFly = ChangeDayScript.Instance.fireFly;
 			switch(SceneIndex)
 			{
 			case 1:		
@@ -451,6 +456,8 @@ public class SceneSwitch : MonoBehaviour {
 				
 				break;		
 			}
+			if( prevFireFly != null && prevFireFly != ChangeDayScript.Instance.fireFly )
+				prevFireFly.SetActive(false);
 	}
 
 	

@@ -12,7 +12,10 @@ public class Utils : MonoBehaviour
         {
             if (image.isDone)
             {
-                texture = image.texture;
+                // A failed load leaves no texture, not the placeholder that stands in for one.
+                if (image.error == null)
+                    texture = image.texture;
+                image.Dispose();
                 image = null;
                 break;
             }

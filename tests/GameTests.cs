@@ -73,6 +73,9 @@ public class GameTests : SceneTest
 		Assert.Equal(Mode.TUTORIAL, Game.currentGameMode);
 		Find(Hud);
 		Assert.False(Shown("UI Controller"));
+		Transform menu = UIController.Instance.m_lobbyRoot.transform;
+		Assert.False(menu.FindChild("UI Lobby Controller").gameObject.activeSelf);
+		Assert.False(menu.FindChild("Buttons").gameObject.activeSelf);
 		Frames(1);
 		Assert.Equal(State.GAME, Game.currState);
 		Assert.Equal(15, Game.clipCounts);

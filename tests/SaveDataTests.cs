@@ -107,5 +107,6 @@ public class SaveDataTests : SceneTest
 		{
 			File.Delete(file);
 		}
+		Assert.True(Utils.loadImage(new Uri(file).AbsoluteUri) == null);
 	}
 }

@@ -126,28 +126,43 @@ namespace UnityEngine
 		}
 	}
 
-	// Loads at once: a file:// URL or a path from disk, http(s) from the web.
-	public class WWW
+	// Loads at once: a file:// URL or a path from disk, http(s) from the web. A failed load sets
+	// error and leaves a blank placeholder texture, as the engine does.
+	public class WWW : IDisposable
 	{
 		string fileName;
+		byte[] bytes;
 
 		public WWW(string url)
 		{
-			if (url.StartsWith("http"))
+			try
 			{
-				new System.Net.Http.HttpClient().GetByteArrayAsync(url).Wait();
-				fileName = Path.GetFileName(new Uri(url).AbsolutePath);
+				if (url.StartsWith("http"))
+				{
+					bytes = new System.Net.Http.HttpClient().GetByteArrayAsync(url).Result;
+					fileName = Path.GetFileName(new Uri(url).AbsolutePath);
+				}
+				else
+				{
+					string path = url.StartsWith("file://") ? new Uri(url).LocalPath : url;
+					bytes = File.ReadAllBytes(path);
+					fileName = Path.GetFileName(path);
+				}
 			}
-			else
+			catch (Exception e)
 			{
-				string path = url.StartsWith("file://") ? new Uri(url).LocalPath : url;
-				File.ReadAllBytes(path);
-				fileName = Path.GetFileName(path);
+				error = e.Message;
 			}
 		}
 
 		public bool isDone => true;
+		public string error { get; private set; }
 		public Texture2D texture => new Texture2D(0, 0) { name = fileName };
+
+		public void Dispose()
+		{
+			bytes = null;
+		}
 	}
 
 	public class AndroidJavaClass

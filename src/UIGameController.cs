@@ -1732,6 +1732,9 @@ public class UIGameController : MonoBehaviour
 		Time.timeScale = 1f;
 		Fences[DataManager.Instance.Fence].SetActive(false);
         if (buyPanelOn == true) { return; }
+        // A boss round left from the pause ends with its run, so its countdown does not go on in the next.
+        bRevanging = false;
+        NGUITools.SetActive(m_RevangePanel, false);
         // GameCount rises and the money gained this game is banked once per exit to the lobby.
         DataManager.Instance.GameCount++;
         DataManager.Instance.addGainedMoney();

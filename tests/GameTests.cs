@@ -330,6 +330,19 @@ public class GameTests : SceneTest
 	}
 
 	[Fact]
+	public void BossRoundLeftFromThePauseEndsWithItsRun()
+	{
+		StartRun();
+		Tap(Hud, "startFinalWolf");
+		Tap(Hud, "PauseOn");
+		Tap(Hud, "BackMain");
+		StartRun();
+		Assert.False(Shown(Hud + "/Revange Panel"));
+		Frames(600);
+		Assert.Equal(State.GAME, Game.currState);
+	}
+
+	[Fact]
 	public void LoadingBarFillsInASecondAndHelpShowsOnTheFirstGame()
 	{
 		// Job 26: loading bar and help

@@ -65,7 +65,6 @@ public class GameTests : SceneTest
 	[Fact]
 	public void EndlessStartSpendsASlingshotAndStartsTheTutorialOnScene3()
 	{
-		// Job 13: start endless run
 		Tap("UI Controller", "StartToOldGameMode");
 		Assert.Equal(4, Data.m_numSlingshot.Value);
 		Assert.Equal(3, Game.currentScene);
@@ -102,7 +101,6 @@ public class GameTests : SceneTest
 	[Fact]
 	public void HudShowsScoreCountersWaveAndSlotCounts()
 	{
-		// Job 16: in-game HUD
 		Data.GameCount = 1;
 		StartRun();
 		ScoreManager.Instance.p_gameScore.Value = 12345;
@@ -167,7 +165,6 @@ public class GameTests : SceneTest
 	[Fact]
 	public void AchievementsPopOneAFrameAndCloseAfter50Frames()
 	{
-		// Job 17: in-game achievements
 		StartRun();
 		int money = Data.myMoney.Value;
 		Data.rescueTotal = 1000;
@@ -190,7 +187,6 @@ public class GameTests : SceneTest
 	[Fact]
 	public void SlotTapsSwitchTheWeaponOrOpenTheBuyPanel()
 	{
-		// Job 18: weapon slots
 		Data.SetUnlockSkills(3, 1);
 		StartRun();
 		Tap(Hud, "Slot2Select");
@@ -240,7 +236,6 @@ public class GameTests : SceneTest
 	[Fact]
 	public void PauseResumeAndBackMainBankTheRun()
 	{
-		// Job 20: pause and back to lobby
 		StartRun();
 		Tap(Hud, "PauseOn");
 		Find("UI Game/Panel Pause");
@@ -294,7 +289,6 @@ public class GameTests : SceneTest
 	[Fact]
 	public void BossRoundLostOffersRebirthThenEndsTheRun()
 	{
-		// Job 21: boss round
 		StartRun();
 		Tap(Hud, "startFinalWolf");
 		Frames(2);
@@ -345,7 +339,6 @@ public class GameTests : SceneTest
 	[Fact]
 	public void LoadingBarFillsInASecondAndHelpShowsOnTheFirstGame()
 	{
-		// Job 26: loading bar and help
 		Assert.False(Shown("UI/Loading"));
 		Assert.Equal(1f, Bar);
 		StartRun();
@@ -362,7 +355,6 @@ public class GameTests : SceneTest
 	[Fact]
 	public void TalksAndTutorShowAvatarsAndLocalizedLines()
 	{
-		// Job 27: talks and tutorial
 		StartRun();
 		Assert.Equal("redtalk", Sprite("Tutor/Avatar"));
 		Assert.Equal("按住弹弓往后拉，松手发射！", Text("Tutor/talkLabel"));
@@ -385,7 +377,6 @@ public class GameTests : SceneTest
 	[Fact]
 	public void EffectLabelsTweensAndParticle()
 	{
-		// Job 28: effects
 		StartRun();
 		ScoreManager.Instance.CheckCombo(true, 1);
 		Assert.Equal("1 [ffc800]连击[-]", Text("Combo Label"));

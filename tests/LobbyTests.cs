@@ -41,7 +41,6 @@ public class LobbyTests : SceneTest
 	[Fact]
 	public void EnteringTheLobbyReportsScoresShowsTheLevelAndOpensTheWoolCut()
 	{
-		// Job 4: lobby entry
 		Data.gameLevel.Value = 3;
 		Relaunch();
 		Assert.False(Lobby("Panel WoolCut").activeSelf);
@@ -73,7 +72,6 @@ public class LobbyTests : SceneTest
 	[Fact]
 	public void TheStreakGoesOnAfterYesterdayAndThePanelStaysShutOnceClaimed()
 	{
-		// Job 5: daily login streak
 		Assert.Equal(1, Data.launchedDays);
 		Assert.Equal(Day(0), Data.lastLaunchDay);
 		Assert.True(Lobby("Panel Daily/Day1/Today").activeInHierarchy);
@@ -114,7 +112,6 @@ public class LobbyTests : SceneTest
 	[Fact]
 	public void ClaimingTheDailyRewardPaysTheDayAndShowsTheGain()
 	{
-		// Job 6: daily reward claim
 		Tap(L, "getDailyReward");
 		Assert.Equal(400, Data.myMoney.Value);
 		Assert.Equal(Day(0), Data.lastRewardDay);
@@ -138,7 +135,6 @@ public class LobbyTests : SceneTest
 	[Fact]
 	public void TheWoolCutWaitsThenPaysAfterTheSpeechOrIsLost()
 	{
-		// Job 7: wool cut
 		Tap(L, "showWoolCutOpen");
 		Frames(150);
 		Assert.False(Lobby("WoolCut Talk").activeSelf);
@@ -192,7 +188,6 @@ public class LobbyTests : SceneTest
 	[Fact]
 	public void GiftPacksShowPricesAndGrantTheBoughtGift()
 	{
-		// Job 8: gift packs
 		Data.hasGotGift2 = true;
 		Tap(L, "showGiftPanel");
 		Assert.Equal("diamond", Sprite("Gift Select/gift1/CoinSprite"));
@@ -251,7 +246,6 @@ public class LobbyTests : SceneTest
 	[Fact]
 	public void TheAchievementPanelShowsWhatCanBeCollectedAndPaysOnce()
 	{
-		// Job 9: achievements panel
 		Data.AchievementRescueSingle50 = 1;
 		Tap(L, "showAchievementPanel");
 		Assert.True(Lobby("Panel Achievement").activeSelf);
@@ -306,7 +300,6 @@ public class LobbyTests : SceneTest
 	[Fact]
 	public void StorePanelsShowTheirListAndTheLackLabelHidesAfterItsTicks()
 	{
-		// Job 10: store panels
 		Tap(L, "ShowCoinInAppPanel");
 		Assert.True(Lobby("Panel InApp/Coin List").activeInHierarchy);
 		Assert.False(Lobby("Panel InApp/Slingshot List").activeSelf);
@@ -337,7 +330,6 @@ public class LobbyTests : SceneTest
 	[Fact]
 	public void LobbySlotsAndPanelsFollowTheChoiceAndTheGiftButtonGlowsUntilOwned()
 	{
-		// Job 31: lobby slots and glow
 		UILobbyController lobby = Find(L).GetComponent<UILobbyController>();
 		Game.activeSlot1 = GameManager.bulletOption.PIERCE;
 		Game.activeSlot2 = GameManager.bulletOption.NULL;

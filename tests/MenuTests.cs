@@ -35,7 +35,6 @@ public class MenuTests : SceneTest
 	[Fact]
 	public void MenuTapsSwitchThePanelsAndScaleTheModeButtons()
 	{
-		// Job 11: menu navigation
 		Tap(M, "EndlessMode");
 		Assert.Equal(GameManager.gameMode.ENDLESS, Game.currentGameMode);
 		Assert.True(Menu("UI Endless Mode").activeSelf);
@@ -78,7 +77,6 @@ public class MenuTests : SceneTest
 	[Fact]
 	public void StoryModeAsksForAnnieThenSlingshotsThenOpensTheStoryMenu()
 	{
-		// Job 12: start story mode
 		Tap(M, "StartToGameMode");
 		Assert.True(Menu("UI Lobby Controller/Gift Select").activeSelf);
 		Assert.False(Menu("UI Story Mode").activeSelf);
@@ -101,7 +99,6 @@ public class MenuTests : SceneTest
 	[Fact]
 	public void PickingAStageFillsItsPanelAndAnOpenSceneStartsARun()
 	{
-		// Job 14: pick a stage or scene
 		Tap(M, "StoryMode");
 		Tap(M, "StartGame", "pass12");
 		Assert.Equal(12, Game.currentStage);
@@ -147,7 +144,6 @@ public class MenuTests : SceneTest
 	[Fact]
 	public void AChapterStageShowsItsPictureAndTheEnterTapStartsTheRunOnce()
 	{
-		// Job 15: chapter picture
 		Tap(M, "StoryMode");
 		Tap(M, "StartGame", "pass1");
 		Game.currentStage = 11;

@@ -25,7 +25,6 @@ public class PurchaseTests : SceneTest
 	[Fact]
 	public void EmptySlotBuyAsksTheStoreAndResumesUnpaid()
 	{
-		// Job 19: in-game purchases
 		Data.setBulletCounts(1, 0);
 		StartRun();
 		Tap(Hud, "Slot2Select");

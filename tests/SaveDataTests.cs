@@ -9,7 +9,6 @@ public class SaveDataTests : SceneTest
 	[Fact]
 	public void FirstLaunchMakesANewProfileThatTheNextLaunchKeeps()
 	{
-		// Job 1: new profile on first launch
 		Assert.Equal(Enumerable.Range(0, 30).Select(i => i == 0 ? 0 : -1), Data.GetUnlockStagesState());
 		Assert.Equal(new[] { true, false, false, false, false, false }, Data.GetUnlockWeaponState());
 		Assert.Equal(new[] { 0, 1, 1, 0 }, Data.GetUnlockSkills());
@@ -32,7 +31,6 @@ public class SaveDataTests : SceneTest
 	[Fact]
 	public void ProtectedValuesSurviveARelaunchWithoutBeingStoredPlain()
 	{
-		// Job 2: protected save values
 		Data.myMoney.Value = 1234;
 		Data.bestScore.Value = 5678;
 		Assert.NotEqual("1234", PlayerPrefs.GetString("money"));
@@ -68,7 +66,6 @@ public class SaveDataTests : SceneTest
 	[Fact]
 	public void SavedListsRoundTripAndWeaponLevelsStopAtFive()
 	{
-		// Job 3: save lists
 		Data.SetUnlockWeaponState(new[] { true, true, false, false, false, false });
 		Data.SetUnlockWeaponState(4);
 		Data.SetUnlockStagesState(new[] { 3, 2, 0, -1 });
@@ -94,7 +91,6 @@ public class SaveDataTests : SceneTest
 	[Fact]
 	public void LoadImageGivesATextureFromALocalFile()
 	{
-		// Job 30: load image
 		string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".png");
 		File.WriteAllBytes(file, new byte[] { 0x89, 0x50, 0x4E, 0x47 });
 		try

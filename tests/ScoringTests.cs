@@ -12,7 +12,6 @@ public class ScoringTests : SceneTest
 	[Fact]
 	public void ScoreManagerScoresAComboOfKillsSavesAndFoxes()
 	{
-		// Job 22: scoring
 		StartRun();
 		ScoreManager score = ScoreManager.Instance;
 		score.CheckCombo(true, 1);
@@ -108,7 +107,6 @@ public class ScoringTests : SceneTest
 	[Fact]
 	public void KillMoneyIsCreditedOnce()
 	{
-		// Job 23: kill money
 		Data.AddKillMoney(5);
 		Data.AddKillMoney(1);
 		Data.AddFoxCoin();
@@ -124,7 +122,6 @@ public class ScoringTests : SceneTest
 	[Fact]
 	public void QuestTextShowsTheCountAgainstTheTarget()
 	{
-		// Job 29: quest text
 		StartRun();
 		UIGameController hud = UIGameController.Instance;
 		Game.currentStage = 1;

@@ -14,7 +14,6 @@ public class StoreTests : SceneTest
 	[Fact]
 	public void PurchaseGrantsTheGoodsOnlyWhenBillingAnswersPaid()
 	{
-		// Job 24: store purchase
 		StartRun();
 		Tap("UI Game Controller", "FoxSelect");
 		string asked = Output(() => Tap("UI Game Controller", "inGameBuyFox"));
@@ -82,7 +81,6 @@ public class StoreTests : SceneTest
 	[Fact]
 	public void PlatformCallsReachTheirStandIns()
 	{
-		// Job 25: platform calls
 		const string bridge = "[Android] com.game.NativeBridge.";
 		Assert.Contains(bridge + "request({\"action\":\"LoasdStore\"})", Output(Store.LoadStore));
 		Assert.Contains(bridge + "request({\"action\":\"ShowGameCenter\"})", Output(Store.ShowGameCenter));

@@ -162,46 +162,38 @@ public class SceneSwitch : MonoBehaviour {
 			GameManager.Instance.currentScene = 3;
 			SetScene(GameManager.Instance.currentScene);	
 			
-			// canStart is always true here, so the start block below always runs once the
-			// slingshot check passes.
-			bool canStart = false;
-			canStart = true;
+			GameManager.Instance.currentWave = 1;
+			GameManager.Instance.itemSlot2 = GameManager.bulletOption.SHOT;
+			GameManager.Instance.itemSlot3 = GameManager.bulletOption.PIERCE;
+			GameManager.Instance.itemSlot4 = GameManager.bulletOption.DOG;
+			GameManager.Instance.itemSlot5 = GameManager.bulletOption.BOMB;
+			GameManager.Instance.bStartGame = true;
 			
-			if (canStart)
+			// A player with no games played gets the tutorial mode instead of endless.
+			if (DataManager.Instance.GameCount == 0)
 			{
-				GameManager.Instance.currentWave = 1;
-				GameManager.Instance.itemSlot2 = GameManager.bulletOption.SHOT;
-				GameManager.Instance.itemSlot3 = GameManager.bulletOption.PIERCE;
-				GameManager.Instance.itemSlot4 = GameManager.bulletOption.DOG;
-				GameManager.Instance.itemSlot5 = GameManager.bulletOption.BOMB;
-				GameManager.Instance.bStartGame = true;
-				
-				// A player with no games played gets the tutorial mode instead of endless.
-				if (DataManager.Instance.GameCount == 0)
-				{
-					GameManager.Instance.currentGameMode = GameManager.gameMode.TUTORIAL;
-				}
-				else
-				{
-					GameManager.Instance.currentGameMode = GameManager.gameMode.ENDLESS;
-				}
-				
-				UIController.SwitchScene( UIController.EUIScene.Game );
-				
-				// Counts of 9999 or more are never decremented, so such a count does not run down.
-				if( DataManager.Instance.m_numSlingshot.Value < 9999 && DataManager.Instance.m_SlingshotFreeTime.Value == 0)
-					DataManager.Instance.m_numSlingshot.Value--;
-				UIController.Instance.m_prevBestScore = DataManager.Instance.bestScore.Value;
-				UIController.Instance.m_prevLevel = DataManager.Instance.gameLevel.Value;
-				UIShopController.Instance.CalculateFreeBooster();
-				// DataManager.Instance.Fence indexes Fences, so it must stay within 0..3.
-				Fences[DataManager.Instance.Fence].SetActive(true);
-				// LobbyToChar reactivates the lobby panel and the buttons, so they are hidden again.
-				LobbyToChar();
-				transform.FindChild( "UI Lobby Controller" ).gameObject.SetActive( false );
-				transform.FindChild( "Buttons" ).gameObject.SetActive( false );
-				TextureClicked = false;
+				GameManager.Instance.currentGameMode = GameManager.gameMode.TUTORIAL;
 			}
+			else
+			{
+				GameManager.Instance.currentGameMode = GameManager.gameMode.ENDLESS;
+			}
+			
+			UIController.SwitchScene( UIController.EUIScene.Game );
+			
+			// Counts of 9999 or more are never decremented, so such a count does not run down.
+			if( DataManager.Instance.m_numSlingshot.Value < 9999 && DataManager.Instance.m_SlingshotFreeTime.Value == 0)
+				DataManager.Instance.m_numSlingshot.Value--;
+			UIController.Instance.m_prevBestScore = DataManager.Instance.bestScore.Value;
+			UIController.Instance.m_prevLevel = DataManager.Instance.gameLevel.Value;
+			UIShopController.Instance.CalculateFreeBooster();
+			// DataManager.Instance.Fence indexes Fences, so it must stay within 0..3.
+			Fences[DataManager.Instance.Fence].SetActive(true);
+			// LobbyToChar reactivates the lobby panel and the buttons, so they are hidden again.
+			LobbyToChar();
+			transform.FindChild( "UI Lobby Controller" ).gameObject.SetActive( false );
+			transform.FindChild( "Buttons" ).gameObject.SetActive( false );
+			TextureClicked = false;
 		}
 	}
 
@@ -300,15 +292,14 @@ public class SceneSwitch : MonoBehaviour {
 	/// </summary>
 	public void StartGame( GameObject go)
 	{
-		float coin = DataManager.Instance.CurEquipPrice;
 		bool canStart = false;
 		if(GameManager.Instance.currentGameMode == GameManager.gameMode.STAGE)
 		{
 			
-			string s = go.name;
+			string buttonName = go.name;
 			string removeString = "pass";
-			int index  = s.IndexOf(removeString);
-			string s2 = (index < 0) ? s : s.Remove(index, removeString.Length);
+			int index  = buttonName.IndexOf(removeString);
+			string number = (index < 0) ? buttonName : buttonName.Remove(index, removeString.Length);
 			
 			transform.FindChild( "Buttons" ).FindChild("UIButtons" ).gameObject.SetActive( false );
 			transform.FindChild( "UI Story Mode" ).gameObject.SetActive( false );		
@@ -316,7 +307,7 @@ public class SceneSwitch : MonoBehaviour {
 			transform.FindChild( "Buttons" ).FindChild("GameButtons" ).gameObject.SetActive(false);		
 			
 				
-			GameManager.Instance.currentStage = int.Parse(s2);
+			GameManager.Instance.currentStage = int.Parse(number);
 			NGUITools.SetActive(m_stagePanel,true);
 			// Story mode only opens the stage panel here; canStart stays false and the run begins
 			// later through StartStage.
@@ -332,11 +323,11 @@ public class SceneSwitch : MonoBehaviour {
 		}
 		else
 		{
-			string s = go.name;
+			string buttonName = go.name;
 			string removeString = "Scene";
-			int index  = s.IndexOf(removeString);
-			string s2 = (index < 0) ? s : s.Remove(index, removeString.Length);
-			GameManager.Instance.currentScene = int.Parse(s2);
+			int index  = buttonName.IndexOf(removeString);
+			string number = (index < 0) ? buttonName : buttonName.Remove(index, removeString.Length);
+			GameManager.Instance.currentScene = int.Parse(number);
 			
 			// Unlock state of stage 19 at or above zero opens scene 3, stage 9 opens scene 2;
 			// otherwise EndlessModeSceneStatus keeps its stored value.

@@ -1291,10 +1291,10 @@ public class DataManager : MonoBehaviour
 				byte[] randomBytes = new byte[16];
 				rng.GetBytes(randomBytes);
 				// randomSaveKey starts out null, and C# string concatenation treats null as empty.
-				// Each random byte is reduced modulo 62, the length of words, so it always picks a
+				// Each random byte is reduced modulo the length of words (62), so it always picks a
 				// valid index. For example, byte 200 gives 200 % 62 = 14. The result is always 16
 				// characters.
-				for (int i = 0; i < 16; i++) randomSaveKey += words[randomBytes[i] % 62];
+				for (int i = 0; i < randomBytes.Length; i++) randomSaveKey += words[randomBytes[i] % words.Length];
 			}
 			
 			ProtectTypeSaveKey = randomSaveKey;
@@ -1336,7 +1336,7 @@ public class DataManager : MonoBehaviour
 			// There are 30 stage slots. Slot 0 is 0 and all others are -1, so only the first stage
 			// is open on a new profile.
 			int[] defStage = new int[30];
-			for ( int i=0; i<30; i++ ) {
+			for ( int i=0; i<defStage.Length; i++ ) {
 				if ( i == 0 ) defStage[i] = 0;
 				else defStage[i] = -1;
 			}
@@ -1345,11 +1345,9 @@ public class DataManager : MonoBehaviour
 			// and 2 start unlocked.
 			int[] defSkill = { 0, 1, 1, 0 };
 			SetUnlockSkills ( defSkill );
-			int stageTemp = GetUnlockStagesState(4);
 			// There are six comma-separated levels, one per weapon, the same count as the six
 			// defWeapon flags. Every reader of WeaponLevel splits on commas and expects this form.
-			string initLevel = "0,0,0,0,0,0" ;
-			WeaponLevel = initLevel;
+			WeaponLevel = "0,0,0,0,0,0";
 			gameLevel.Value = 1;
 			
 			this.lastLaunchDay = string.Empty;

@@ -289,8 +289,6 @@ public class UILobbyController : MonoBehaviour
 			{
 				UIController.Instance.CreateLoadingPanel(true);
 				
-				string stringScore=DataManager.Instance.bestScore.Value.ToString();
-				
 				// Resetting the counter hides any open gain panel on the next fixed step.
 				gainCounter=0;
 			}
@@ -306,7 +304,7 @@ public class UILobbyController : MonoBehaviour
 			
 			m_characterLevel.transform.FindChild("Count").GetComponent<UILabel>().text = "Lv. " + DataManager.Instance.gameLevel.Value;
 			m_characterLevel.transform.FindChild("Percent Count").GetComponent<UILabel>().text = UIController.Instance.CharacterLevelPercent + " %";
-			m_characterLevel.transform.FindChild("Progress Bar").GetComponent<UISlider>().sliderValue = ((float)UIController.Instance.CharacterLevelPercent * 0.01f);
+			m_characterLevel.transform.FindChild("Progress Bar").GetComponent<UISlider>().sliderValue = UIController.Instance.CharacterLevelPercent * 0.01f;
 			
 			ShowShop();
 			
@@ -516,17 +514,17 @@ public class UILobbyController : MonoBehaviour
 		// Seconds since 1970 come from local time (DateTime.Now), not UTC, and are truncated to
 		// int. The stored start time must be taken the same way, or the elapsed time is off by the
 		// time-zone offset.
-		TimeSpan t1=System.DateTime.Now.Subtract (new DateTime(1970, 1, 1, 0, 0, 0));
-		int t12=(int)t1.TotalSeconds;
-		int timebyseconds=t12-DataManager.Instance.m_woolCutStartTime.Value;
+		TimeSpan sinceEpoch=System.DateTime.Now.Subtract (new DateTime(1970, 1, 1, 0, 0, 0));
+		int nowSeconds=(int)sinceEpoch.TotalSeconds;
+		int elapsedSeconds=nowSeconds-DataManager.Instance.m_woolCutStartTime.Value;
 		// Elapsed time sets the outcome: under 14400 s (4 h) the wool is still growing, from 14400
 		// to 17999 s it can be collected, and from 18000 s (5 h) on it is lost.
 		float hour=60*60;
 		
-		if(timebyseconds<4*hour)
+		if(elapsedSeconds<4*hour)
 		{
 			showWoolCutWaiting();
-		}else if(timebyseconds<5*hour)
+		}else if(elapsedSeconds<5*hour)
 		{
 			showWoolCutDone();
 		}else
@@ -539,10 +537,10 @@ public class UILobbyController : MonoBehaviour
 	
 	public void showWoolCutOpen()
 	{
-		TimeSpan t1=System.DateTime.Now.Subtract (new DateTime(1970, 1, 1, 0, 0, 0));
-		int t12=(int)t1.TotalSeconds;
+		TimeSpan sinceEpoch=System.DateTime.Now.Subtract (new DateTime(1970, 1, 1, 0, 0, 0));
+		int nowSeconds=(int)sinceEpoch.TotalSeconds;
 		// The timer starts when the panel opens, not when the sheep is clicked.
-		DataManager.Instance.m_woolCutStartTime.Value=t12;
+		DataManager.Instance.m_woolCutStartTime.Value=nowSeconds;
 		
 		NGUITools.SetActive(m_woolcutPanel, true);
 		NGUITools.SetActive(m_woolcutTalk, true);
@@ -618,12 +616,12 @@ public class UILobbyController : MonoBehaviour
 		}
 		// This is the same clock and the same thresholds as woolSheepClicked. Change both
 		// together, or the picture and the click result will disagree.
-		TimeSpan t1=System.DateTime.Now.Subtract (new DateTime(1970, 1, 1, 0, 0, 0));
-		int t12=(int)t1.TotalSeconds;
-		int timebyseconds=t12-DataManager.Instance.m_woolCutStartTime.Value;
+		TimeSpan sinceEpoch=System.DateTime.Now.Subtract (new DateTime(1970, 1, 1, 0, 0, 0));
+		int nowSeconds=(int)sinceEpoch.TotalSeconds;
+		int elapsedSeconds=nowSeconds-DataManager.Instance.m_woolCutStartTime.Value;
 		float hour=60*60;
 		
-		if(timebyseconds<4*hour)
+		if(elapsedSeconds<4*hour)
 		{
 			NGUITools.SetActive(m_woolcutPanel.transform.FindChild("Sheep").gameObject,true);
 			NGUITools.SetActive(m_woolcutPanel.transform.FindChild("Cover").gameObject, true);
@@ -633,8 +631,8 @@ public class UILobbyController : MonoBehaviour
 			// Int seconds divided by a float hour gives a float fraction. For example, 7200 s
 			// elapsed is 7200/14400 = 0.5, so the cover is half filled; it shrinks from 1 to 0
 			// over the 4 hours.
-			m_woolcutPanel.transform.FindChild("Cover").GetComponent<UIFilledSprite>().fillAmount=1-(timebyseconds/(4*hour));
-		}else if(timebyseconds<5*hour)
+			m_woolcutPanel.transform.FindChild("Cover").GetComponent<UIFilledSprite>().fillAmount=1-(elapsedSeconds/(4*hour));
+		}else if(elapsedSeconds<5*hour)
 		{
 			NGUITools.SetActive(m_woolcutPanel.transform.FindChild("Sheep").gameObject,true);
 			NGUITools.SetActive(m_woolcutPanel.transform.FindChild("Cover").gameObject, true);
@@ -711,21 +709,21 @@ public class UILobbyController : MonoBehaviour
 		{
 			// FindChild returns null if the bone path in bulletModelPath does not match the rig.
 			// GetChild then throws.
-			Transform _bullet =  ((Transform)m_gili.transform.FindChild(bulletModelPath)).transform;
+			Transform _bullet =  m_gili.transform.FindChild(bulletModelPath);
 			_bullet.GetChild(2).gameObject.SetActive(true);
 			_bullet.GetChild(1).gameObject.SetActive(false);
 			_bullet.GetChild(0).gameObject.SetActive(false);
 		}
 		else if(GameManager.Instance.itemSlot1 == GameManager.bulletGrade.MACE)
 		{
-			Transform _bullet =  ((Transform)m_gili.transform.FindChild(bulletModelPath)).transform;
+			Transform _bullet =  m_gili.transform.FindChild(bulletModelPath);
 			_bullet.GetChild(2).gameObject.SetActive(false);
 			_bullet.GetChild(1).gameObject.SetActive(true);
 			_bullet.GetChild(0).gameObject.SetActive(false);
 		}
 		else if(GameManager.Instance.itemSlot1 == GameManager.bulletGrade.WEIGHT)
 		{
-			Transform _bullet =  ((Transform)m_gili.transform.FindChild(bulletModelPath)).transform;
+			Transform _bullet =  m_gili.transform.FindChild(bulletModelPath);
 			_bullet.GetChild(2).gameObject.SetActive(false);
 			_bullet.GetChild(1).gameObject.SetActive(false);
 			_bullet.GetChild(0).gameObject.SetActive(true);
@@ -1602,7 +1600,7 @@ public class UILobbyController : MonoBehaviour
 	{
 		// This hides the panel and undoes the button and mini-slot changes made by showAchievementPanel.
 		NGUITools.SetActive(m_achievementPanel, false);
-		NGUITools.SetActive(m_minislotPanel.gameObject, true);
+		NGUITools.SetActive(m_minislotPanel, true);
 		m_Option.isEnabled = true;
 		m_Info.isEnabled = true;
 		m_BuyCoin.isEnabled = true;

@@ -8,12 +8,12 @@ public class UIGameController : MonoBehaviour
 
     // Achievements
 
+    /// <summary>
+    /// The values are compared directly in showAchievement and getAchGain. Keep those chains in
+    /// step with this list when adding entries.
+    /// </summary>
     public enum gameAchievements
     {
-        /// <summary>
-        /// The values are compared directly in showAchievement and getAchGain. Keep those chains in
-        /// step with this list when adding entries.
-        /// </summary>
         achRescueSingle50 = 0,
         achRescueSingle100,
         achRescueSingle200,
@@ -450,19 +450,6 @@ public class UIGameController : MonoBehaviour
             {
                 NGUITools.SetActive(m_quest2Label, false);
             }
-            if (GameManager.Instance.questCountOfStage(GameManager.Instance.currentStage) == 1
-                    && GameManager.Instance.getCountOfQuest(GameManager.Instance.arrayQuest[GameManager.Instance.currentStage-1, 0])
-                    >= GameManager.Instance.arrayQuest[GameManager.Instance.currentStage-1, 1])
-            {
-            }
-
-            if (GameManager.Instance.questCountOfStage(GameManager.Instance.currentStage) == 2
-                    && GameManager.Instance.getCountOfQuest(GameManager.Instance.arrayQuest[GameManager.Instance.currentStage-1, 2])
-                    >= GameManager.Instance.arrayQuest[GameManager.Instance.currentStage-1, 3]
-                    && GameManager.Instance.getCountOfQuest(GameManager.Instance.arrayQuest[GameManager.Instance.currentStage-1, 0])
-                    >= GameManager.Instance.arrayQuest[GameManager.Instance.currentStage-1, 1])
-            {
-            }
         }
         else
         {
@@ -474,11 +461,7 @@ public class UIGameController : MonoBehaviour
 
         // Fill is the current clip over the clip size. With 3 left in a clip of 6 the slider sits
         // at 0.5.
-        m_baseStoneSlider.sliderValue = (float)(GameManager.Instance.clipCounts) / (float)(DataManager.Instance.clipSize);
-
-        int level = DataManager.Instance.clipLevel;
-
-
+        m_baseStoneSlider.sliderValue = (float)GameManager.Instance.clipCounts / DataManager.Instance.clipSize;
 
         m_stoneCount.GetComponent<UILabel>().text = GameManager.Instance.bulletCounts[0].ToString();
         m_clipCount.GetComponent<UILabel>().text = GameManager.Instance.clipCounts.ToString();
@@ -669,9 +652,9 @@ public class UIGameController : MonoBehaviour
             // A status that is neither FORBIDDEN nor OPEN defers to the save data. The slot
             // appears only if at least one level of that skill is unlocked. Skill indices 0 to 3
             // match m_slot1 to m_slot4.
-            int num = DataManager.Instance.GetUnlockSkills(0);
+            int skillLevel = DataManager.Instance.GetUnlockSkills(0);
 
-            if (num == 0)
+            if (skillLevel == 0)
             {
                 NGUITools.SetActive(m_slot1, false);
             }
@@ -697,9 +680,9 @@ public class UIGameController : MonoBehaviour
         }
         else
         {
-            int num = DataManager.Instance.GetUnlockSkills(1);
+            int skillLevel = DataManager.Instance.GetUnlockSkills(1);
 
-            if (num == 0)
+            if (skillLevel == 0)
             {
                 NGUITools.SetActive(m_slot2, false);
             }
@@ -725,9 +708,9 @@ public class UIGameController : MonoBehaviour
         }
         else
         {
-            int num = DataManager.Instance.GetUnlockSkills(2);
+            int skillLevel = DataManager.Instance.GetUnlockSkills(2);
 
-            if (num == 0)
+            if (skillLevel == 0)
             {
                 NGUITools.SetActive(m_slot3, false);
             }
@@ -753,9 +736,9 @@ public class UIGameController : MonoBehaviour
         }
         else
         {
-            int num = DataManager.Instance.GetUnlockSkills(3);
+            int skillLevel = DataManager.Instance.GetUnlockSkills(3);
 
-            if (num == 0)
+            if (skillLevel == 0)
             {
                 NGUITools.SetActive(m_slot4, false);
             }
@@ -1619,8 +1602,7 @@ public class UIGameController : MonoBehaviour
         }
         else
         {
-            int level = DataManager.Instance.clipLevel;
-            if (level == 0)
+            if (DataManager.Instance.clipLevel == 0)
             {
                 GameManager.Instance.startReload();
             }
@@ -2142,22 +2124,22 @@ public class UIGameController : MonoBehaviour
         m_talk.SetActive(true);
         // The integer Random.Range excludes its maximum, so the speaker is 0 to 2 and the line
         // number is 1 to 6. Each speaker needs keys numbered 1 to 6.
-        int j = UnityEngine.Random.Range(0, 3);
-        int num = UnityEngine.Random.Range(0, 6) + 1;
-        if (j == 0)
+        int speaker = UnityEngine.Random.Range(0, 3);
+        int lineNumber = UnityEngine.Random.Range(0, 6) + 1;
+        if (speaker == 0)
         {
             m_talk.transform.FindChild("Avatar").GetComponent<UISprite>().spriteName = "redtalk";
-            m_talk.transform.FindChild("talkLabel").GetComponent<UILabel>().text = string.Empty + Localization.instance.Get("redTalk" + num);
+            m_talk.transform.FindChild("talkLabel").GetComponent<UILabel>().text = string.Empty + Localization.instance.Get("redTalk" + lineNumber);
         }
-        else if (j == 1)
+        else if (speaker == 1)
         {
             m_talk.transform.FindChild("Avatar").GetComponent<UISprite>().spriteName = "wolfkingtalk";
-            m_talk.transform.FindChild("talkLabel").GetComponent<UILabel>().text = string.Empty + Localization.instance.Get("wolfTalk" + num);
+            m_talk.transform.FindChild("talkLabel").GetComponent<UILabel>().text = string.Empty + Localization.instance.Get("wolfTalk" + lineNumber);
         }
         else
         {
             m_talk.transform.FindChild("Avatar").GetComponent<UISprite>().spriteName = "grandmatalk";
-            m_talk.transform.FindChild("talkLabel").GetComponent<UILabel>().text = string.Empty + Localization.instance.Get("grandmaTalk" + num);
+            m_talk.transform.FindChild("talkLabel").GetComponent<UILabel>().text = string.Empty + Localization.instance.Get("grandmaTalk" + lineNumber);
         }
         m_talk.transform.FindChild("Avatar").GetComponent<TweenAlpha>().Reset();
         m_talk.transform.FindChild("frame").GetComponent<TweenAlpha>().Reset();

@@ -126,11 +126,11 @@ public class ScoreManager : MonoBehaviour {
 	
 	public void AddScore( int _enemyKind )
 	{
-		int _playTime = p_combo.Value;
+		int _combo = p_combo.Value;
 		
 		// Uses the current combo count as the multiplier, so the same kill scores more in a longer
 		// combo.
-		int _score = wolfScore[ _enemyKind ] * ( _playTime + GameManager.Instance.currLevel );
+		int _score = wolfScore[ _enemyKind ] * ( _combo + GameManager.Instance.currLevel );
 		
 		p_gameScore.Value += _score;
 	}
